@@ -58,7 +58,7 @@ public class NPC_Target : MonoBehaviour {
 		}
 
 		GameObject[] newObjs = (GameObject[])GameObject.FindGameObjectsWithTag("NPC");
-		if (newObjs.Length > 0)
+		if (newObjs.Length > 1)
 		{
 			foreach (GameObject gO in newObjs)
 				{
