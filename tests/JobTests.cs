@@ -261,6 +261,7 @@ public class JobTests {
 	[Fact]
 	public void ComputerThrow_AboutHalfTheTurnsThrowWithTheArmShownBriefly () {
 		Level1("Moon Pie", "Steve");
+		Of<Health>("Moon Pie").health = 1000;
 		SpriteRenderer arm = Of<ThrowFood>("Steve").arm;
 		int throws = 0, shown = 0;
 		for (int frame = 0; frame < 20 * 60; frame++) {
@@ -323,12 +324,12 @@ public class JobTests {
 	public void ComputerTargeting_TheNearestIsChosenEachSecond () {
 		Level1();
 		NPC_Target steve = Of<NPC_Target>("Steve");
-		Transform kiwi = Of<Transform>("Kiwi");
+		Transform near = Fighters().Select(g => g.transform).First(t => t != steve.transform && t != steve.mTarget);
 		for (int frame = 0; frame < 63; frame++) {
-			kiwi.position = steve.transform.position + new Vector3(0.5f, 0, 0);
+			near.position = steve.transform.position + new Vector3(0.5f, 0, 0);
 			Engine.Step(dt);
 		}
-		AssertTargets(steve, kiwi);
+		AssertTargets(steve, near);
 	}
 
 	[Fact]
