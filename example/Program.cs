@@ -13,10 +13,11 @@ public static class Program {
 	static double end = 600;
 	static string card;
 	static HashSet<GameObject> bodies = new HashSet<GameObject>();
+	public static readonly System.Action[] levels = { Level0, Level1 };
 
 	public static void Main () {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		Engine.levels = new System.Action[] { Level0, Level1 };
+		Engine.levels = levels;
 		Application.LoadLevel(0);
 		string line;
 		// Each line: <seconds> <horizontal> <vertical> <mouseX> <mouseY> [click]

@@ -10,7 +10,7 @@ public class JobTests {
 	static void Start () {
 		Engine.Reset();
 		Random.InitState(1);
-		Engine.levels = new System.Action[] { Program.Level0, Program.Level1 };
+		Engine.levels = Program.levels;
 		Application.LoadLevel(0);
 	}
 
