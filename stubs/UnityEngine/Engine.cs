@@ -75,10 +75,9 @@ namespace UnityEngine {
 					now.Add((a, b));
 					if (touching.Contains((a, b)))
 						continue;
-					foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-						Send(m, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
-					foreach (MonoBehaviour m in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-						Send(m, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
+					foreach (var (self, other) in new[] { (a, b), (b, a) })
+						foreach (MonoBehaviour m in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+							Send(m, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
 				}
 			touching = now;
 		}
@@ -127,12 +126,17 @@ namespace UnityEngine {
 			return list;
 		}
 
+		/// <summary>The script's method of that name, any access, or null.</summary>
+		internal static MethodInfo Method (MonoBehaviour b, string name) {
+			if (!messages.TryGetValue((b.GetType(), name), out MethodInfo m))
+				messages[(b.GetType(), name)] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return m;
+		}
+
 		/// <summary>Calls the message if the script has it; an exception ends only this call.</summary>
 		static void Send (MonoBehaviour b, string message, params object[] args) {
-			if (!messages.TryGetValue((b.GetType(), message), out MethodInfo m))
-				messages[(b.GetType(), message)] = m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			try {
-				m?.Invoke(b, args);
+				Method(b, message)?.Invoke(b, args);
 			} catch (TargetInvocationException e) {
 				System.Console.WriteLine(e.InnerException);
 			}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, not the engine: script behaviours and their coroutines.
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
@@ -12,8 +11,7 @@ namespace UnityEngine {
 
 		/// <summary>Runs the IEnumerator method of that name at once up to its first yield.</summary>
 		public void StartCoroutine (string methodName) {
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var routine = new Routine { owner = this, name = methodName, steps = (IEnumerator)m.Invoke(this, null) };
+			var routine = new Routine { owner = this, name = methodName, steps = (IEnumerator)Engine.Method(this, methodName).Invoke(this, null) };
 			Engine.routines.Add(routine);
 			routine.Step();
 		}
