@@ -51,24 +51,22 @@ public class NPCMovement : MonoBehaviour {
 			float dist = (target.position - transform.position).sqrMagnitude;
 			Vector2 randB = transform.right * randX;
 			
-			// Between mRange-0.2 and mRange the velocity is left as is, apart from the drift added
-			// below, which stops jitter at the edge.
+			// Between mRange-0.2 and mRange the velocity is left as is, drift included, which stops
+			// jitter at the edge.
 			if (dist > mRange)
 			{
 				// Speed scales with the offset vector, so a farther target is approached faster.
 				Vector2 towards = new Vector2(forwB.x * mSpeed, forwB.y * mSpeed);
 				
-				rigBod.velocity = towards;
+				rigBod.velocity = towards + randB;
 			}
 			
 			else if (dist < mRange - 0.2)
 			{
 				Vector2 awayFrom = new Vector2(forwB.x * -mSpeed, forwB.y * -mSpeed);
 				
-				rigBod.velocity = awayFrom;
+				rigBod.velocity = awayFrom + randB;
 			}
-			
-			rigBod.velocity += randB;
 		}
 	}
 	

@@ -40,8 +40,8 @@ public class Rounds_Controller : MonoBehaviour {
 		currentFighters --;
 
 		// The round ends on zero fighters, so UpdateWinners credits whichever "Food Fighter"
-		// object is found at that point.
-		if (currentFighters <= 0)
+		// object is found at that point; a burst after that starts no second round.
+		if (currentFighters == 0)
 		{
 			StartCoroutine("StartGame");
 		}
@@ -52,6 +52,11 @@ public class Rounds_Controller : MonoBehaviour {
 	{
 
 		GameObject roundWinner = (GameObject)GameObject.FindGameObjectWithTag("Food Fighter");
+		// Nobody is credited when the last fighters burst together.
+		if (roundWinner == null)
+		{
+			return;
+		}
 		if (!winners.ContainsKey(roundWinner.name))
 		{
 			winners.Add(roundWinner.name, 1);

@@ -55,6 +55,11 @@ public class JobTests {
 		Run(1.05);
 		Assert.Equal(("ROUND", "2", 1), (rounds.titleText.text, rounds.roundText.text, rounds.winners["Kiwi"]));
 		Assert.Same(rounds, Rounds);
+		// The last fighters burst together: one next card, and nobody is credited.
+		Run(2.05);
+		BurstAllBut("");
+		Run(1.05);
+		Assert.Equal(("3", 1), (rounds.roundText.text, rounds.winners.Values.Sum()));
 	}
 
 	[Fact]
