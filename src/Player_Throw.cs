@@ -31,7 +31,7 @@ public class Player_Throw : MonoBehaviour {
 			float rAngle = angle * Mathf.Rad2Deg;
 			// The -90 lines the sprite's up axis with the aim direction, since Atan2 measures from
 			// the x axis.
-			GetComponent<Rigidbody2D>().rotation = rAngle + -90;
+			GetComponent<Rigidbody2D>().rotation = rAngle - 90;
 		}
 		else if (myTargetSelector && !myTargetSelector.searching)
 		{
