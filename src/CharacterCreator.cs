@@ -57,7 +57,7 @@ public class CharacterCreator : MonoBehaviour {
 	{
 		// The match is by exact GameObject name, so a renamed or "(Clone)"-suffixed fighter is
 		// left uncoloured; every tagged object must carry a SpriteRendererController.
-		foodFighters = (GameObject[])GameObject.FindGameObjectsWithTag("Food Fighter");
+		foodFighters = GameObject.FindGameObjectsWithTag("Food Fighter");
 		foreach (GameObject obj in foodFighters)
 		{
 			if (obj.name == "Moon Pie")

@@ -29,7 +29,7 @@ public class NPCMovement : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		totalCover = (GameObject[])GameObject.FindGameObjectsWithTag("Cover Point");	
+		totalCover = GameObject.FindGameObjectsWithTag("Cover Point");	
 		rigBod = GetComponent<Rigidbody2D>();
 		sTarget = myThrow.target;
 		totalSpeed = mSpeed;

@@ -20,7 +20,7 @@ public class NPC_Target : MonoBehaviour {
 	void Awake()
 	{
 		possibleTargets = new List<Transform>();
-		GameObject[] newObjs = (GameObject[])GameObject.FindGameObjectsWithTag("NPC");
+		GameObject[] newObjs = GameObject.FindGameObjectsWithTag("NPC");
 		foreach (GameObject newObj in newObjs)
 		{
 			possibleTargets.Add (newObj.transform);		
@@ -57,7 +57,7 @@ public class NPC_Target : MonoBehaviour {
 			possibleTargets.Add(GameObject.FindGameObjectWithTag("Player").transform);
 		}
 
-		GameObject[] newObjs = (GameObject[])GameObject.FindGameObjectsWithTag("NPC");
+		GameObject[] newObjs = GameObject.FindGameObjectsWithTag("NPC");
 		if (newObjs.Length > 1)
 		{
 			foreach (GameObject gO in newObjs)

@@ -51,7 +51,7 @@ public class Rounds_Controller : MonoBehaviour {
 	void UpdateWinners ()
 	{
 
-		GameObject roundWinner = (GameObject)GameObject.FindGameObjectWithTag("Food Fighter");
+		GameObject roundWinner = GameObject.FindGameObjectWithTag("Food Fighter");
 		// Nobody is credited when the last fighters burst together.
 		if (roundWinner == null)
 		{
