@@ -23,25 +23,25 @@ public class CharacterCreator : MonoBehaviour {
 		
 		// Random.Range with int arguments excludes the upper bound, so the index stays in
 		// 0..Length-1; an empty colour array throws here.
-		colorDict.Add("MoonPieSkin", skinColors[(Random.Range(0, skinColors.Length))]);
-		colorDict.Add("MoonPieClothes", clothingColors[(Random.Range(0, clothingColors.Length))]);
-		colorDict.Add("MoonPiePants", clothingColors[(Random.Range(0, clothingColors.Length))]);
+		colorDict.Add("MoonPieSkin", skinColors[Random.Range(0, skinColors.Length)]);
+		colorDict.Add("MoonPieClothes", clothingColors[Random.Range(0, clothingColors.Length)]);
+		colorDict.Add("MoonPiePants", clothingColors[Random.Range(0, clothingColors.Length)]);
 		
-		colorDict.Add("SteveSkin", skinColors[(Random.Range(0, skinColors.Length))]);
-		colorDict.Add("SteveClothes", clothingColors[(Random.Range(0, clothingColors.Length))]);
-		colorDict.Add("StevePants", clothingColors[(Random.Range(0, clothingColors.Length))]);
+		colorDict.Add("SteveSkin", skinColors[Random.Range(0, skinColors.Length)]);
+		colorDict.Add("SteveClothes", clothingColors[Random.Range(0, clothingColors.Length)]);
+		colorDict.Add("StevePants", clothingColors[Random.Range(0, clothingColors.Length)]);
 		
-		colorDict.Add("PorkchopSkin", skinColors[(Random.Range(0, skinColors.Length))]);
-		colorDict.Add("PorkchopClothes", clothingColors[(Random.Range(0, clothingColors.Length))]);
-		colorDict.Add("PorkchopPants", clothingColors[(Random.Range(0, clothingColors.Length))]);	
+		colorDict.Add("PorkchopSkin", skinColors[Random.Range(0, skinColors.Length)]);
+		colorDict.Add("PorkchopClothes", clothingColors[Random.Range(0, clothingColors.Length)]);
+		colorDict.Add("PorkchopPants", clothingColors[Random.Range(0, clothingColors.Length)]);	
 		
-		colorDict.Add("MuffinSkin", skinColors[(Random.Range(0, skinColors.Length))]);
-		colorDict.Add("MuffinClothes", clothingColors[(Random.Range(0, clothingColors.Length))]);
-		colorDict.Add("MuffinPants", clothingColors[(Random.Range(0, clothingColors.Length))]);
+		colorDict.Add("MuffinSkin", skinColors[Random.Range(0, skinColors.Length)]);
+		colorDict.Add("MuffinClothes", clothingColors[Random.Range(0, clothingColors.Length)]);
+		colorDict.Add("MuffinPants", clothingColors[Random.Range(0, clothingColors.Length)]);
 		
-		colorDict.Add("KiwiSkin", skinColors[(Random.Range(0, skinColors.Length))]);
-		colorDict.Add("KiwiClothes", clothingColors[(Random.Range(0, clothingColors.Length))]);
-		colorDict.Add("KiwiPants", clothingColors[(Random.Range(0, clothingColors.Length))]);	
+		colorDict.Add("KiwiSkin", skinColors[Random.Range(0, skinColors.Length)]);
+		colorDict.Add("KiwiClothes", clothingColors[Random.Range(0, clothingColors.Length)]);
+		colorDict.Add("KiwiPants", clothingColors[Random.Range(0, clothingColors.Length)]);	
 	}
 	
 	// Update is called once per frame
