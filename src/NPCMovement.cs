@@ -46,26 +46,26 @@ public class NPCMovement : MonoBehaviour {
 	{
 		if (target != null)
 		{
-			Vector2 forwB = target.position - transform.position;
+			Vector2 toTarget = target.position - transform.position;
 			// This is squared distance, so mRange is compared as a squared length.
 			float dist = (target.position - transform.position).sqrMagnitude;
-			Vector2 randB = transform.right * randX;
+			Vector2 drift = transform.right * randX;
 			
 			// Between mRange-0.2 and mRange the velocity is left as is, drift included, which stops
 			// jitter at the edge.
 			if (dist > mRange)
 			{
 				// Speed scales with the offset vector, so a farther target is approached faster.
-				Vector2 towards = new Vector2(forwB.x * mSpeed, forwB.y * mSpeed);
+				Vector2 towards = new Vector2(toTarget.x * mSpeed, toTarget.y * mSpeed);
 				
-				rigBod.velocity = towards + randB;
+				rigBod.velocity = towards + drift;
 			}
 			
 			else if (dist < mRange - 0.2)
 			{
-				Vector2 awayFrom = new Vector2(forwB.x * -mSpeed, forwB.y * -mSpeed);
+				Vector2 awayFrom = new Vector2(toTarget.x * -mSpeed, toTarget.y * -mSpeed);
 				
-				rigBod.velocity = awayFrom + randB;
+				rigBod.velocity = awayFrom + drift;
 			}
 		}
 	}
