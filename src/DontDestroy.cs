@@ -7,7 +7,7 @@ public class DontDestroy : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Application.DontDestroyOnLoad(this.gameObject);
+		DontDestroyOnLoad(this.gameObject);
 	}
 	
 	// Update is called once per frame

@@ -169,12 +169,5 @@ namespace UnityEngine {
 		public static void LoadLevel (int index) {
 			Engine.pendingLevel = index;
 		}
-
-		public static void DontDestroyOnLoad (Object target) {
-			Transform t = ((target as Component)?.gameObject ?? (GameObject)target).transform;
-			while (t.parent != null)
-				t = t.parent;
-			t.gameObject.kept = true;
-		}
 	}
 }

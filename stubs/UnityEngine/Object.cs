@@ -63,6 +63,13 @@ namespace UnityEngine {
 		public static void Destroy (Object obj) {
 			Engine.doomed.Add((GameObject)obj);
 		}
+
+		public static void DontDestroyOnLoad (Object target) {
+			Transform t = ((target as Component)?.gameObject ?? (GameObject)target).transform;
+			while (t.parent != null)
+				t = t.parent;
+			t.gameObject.kept = true;
+		}
 	}
 
 	public class GameObject : Object {
